@@ -1,0 +1,7 @@
+using UnityEngine;
+public class ScreenSleepBlocker : MonoBehaviour {
+
+	void Awake () {
+        Screen.sleepTimeout = SleepTimeout.NeverSleep;
+	}
+}
