@@ -1,0 +1,5 @@
+public enum CarSimulationDirection
+{
+    Front,
+    Back
+}

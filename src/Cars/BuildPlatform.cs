@@ -1,0 +1,8 @@
+namespace Cars
+{
+    public enum BuildPlatform
+    {
+        Android,
+        Ios
+    }
+}

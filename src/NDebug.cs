@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public static class NDebug
+{
+    public static void Log(object message)
+    {
+        Debug.Log(message);
+    }
+}

@@ -1,0 +1,5 @@
+public enum UpgradePlatformState
+{
+    Empty,
+    NotEmpty
+}

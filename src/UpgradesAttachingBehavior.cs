@@ -1,0 +1,6 @@
+public enum UpgradesAttachingBehavior
+{
+    Default,
+    OnlyOne,
+    Balloon
+}

@@ -1,0 +1,5 @@
+public enum WheelPosition
+{
+    Front,
+    Rear
+}
