@@ -27,7 +27,7 @@ public static class CityScene
         Make.Obj("DragableObjects").AddComponent<DragableObjects>();
 
         var clouds = Make.Obj("Clouds");
-        clouds.AddComponent<CloudsGenerator>();
+        Make.Add<CloudsGenerator>(clouds, ("rangeX", 20f), ("minHeight", 2.5f), ("maxHeight", 4.5f));
         for (int i = 0; i < 4; i++)
         {
             var cloud = Make.Obj("Cloud", clouds.transform);
@@ -39,6 +39,7 @@ public static class CityScene
         var uiRace = Make.Obj("UIRace").AddComponent<UIRace>();
         Make.Button("RaceAgain", canvas, 440, 280, uiRace.ReloadRaceScene);
         Make.Button("ToGarage", canvas, 560, 280, uiRace.LoadGarageScene);
+        Make.Button("Reset", canvas, 120, 280, null).gameObject.AddComponent<ResetGame>();
 
         if (sceneName == "TestRace")
         {
@@ -51,7 +52,6 @@ public static class CityScene
             }
             var list = Make.Add<CarList>(Make.Obj("CarList"), ("cars", cars));
             Make.Add<ChangeCar>(Make.Button("ChangeCar", canvas, 0, 280, null).gameObject, ("carlist", list));
-            Make.Button("Reset", canvas, 120, 280, null).gameObject.AddComponent<ResetGame>();
         }
     }
 

@@ -49,13 +49,13 @@ public static class Host
         int n = args.Count;
         switch (args[0])
         {
-            case "tap" when n == 2 || n == 3 && int.TryParse(args[2], out _):
-                Tap(args[1], n == 3 ? int.Parse(args[2]) : 1);
+            case "tap" when n == 2 || n == 3 && Index(args[2]) > 0:
+                Tap(args[1], n == 3 ? Index(args[2]) : 1);
                 break;
-            case "drag" when n == 4:
+            case "drag" when n == 4 && Nums(args, 2):
                 Drag(args[1], new Vector2(Num(args[2]), Num(args[3])));
                 break;
-            case "touch" when n == 4:
+            case "touch" when n == 4 && Nums(args, 1):
                 UnityHost.SetPointer(new Vector2(Num(args[1]), Num(args[2])), true);
                 UnityHost.RunSeconds(Num(args[3]));
                 UnityHost.SetPointer(new Vector2(Num(args[1]), Num(args[2])), false);
@@ -65,7 +65,7 @@ public static class Host
                 UnityHost.PressKey(KeyCode.Escape);
                 Run(Frames);
                 break;
-            case "wait" when n == 2:
+            case "wait" when n == 2 && Nums(args, 1):
                 UnityHost.RunSeconds(Num(args[1]));
                 break;
             case "offline" when n == 1:
@@ -77,15 +77,15 @@ public static class Host
                 I2.Loc.LocalizationManager.CurrentLanguageCode = args[1];
                 Run(Frames);
                 break;
-            case "move" when n == 4:
-            case "push" when n == 4:
+            case "move" when n == 4 && Nums(args, 2):
+            case "push" when n == 4 && Nums(args, 2):
                 var go = FindObject(args[1], 1);
                 if (go == null)
-                    Console.WriteLine("no active object " + args[1]);
+                    Console.WriteLine(args[0] + ": no active object " + args[1]);
                 else if (args[0] == "move")
                     go.transform.position = new Vector3(Num(args[2]), Num(args[3]), go.transform.position.z);
                 else if (go.GetComponent<Rigidbody2D>() == null)
-                    Console.WriteLine(args[1] + " has no Rigidbody2D");
+                    Console.WriteLine("push: " + args[1] + " has no Rigidbody2D");
                 else
                     go.GetComponent<Rigidbody2D>().velocity = new Vector2(Num(args[2]), Num(args[3]));
                 Run(Frames);
@@ -95,8 +95,8 @@ public static class Host
                     ShowTree(root.transform, "");
                 Run(Frames);
                 break;
-            case "show" when n == 2 || n == 3 && int.TryParse(args[2], out _):
-                ShowObject(args[1], n == 3 ? int.Parse(args[2]) : 1);
+            case "show" when n == 2 || n == 3 && Index(args[2]) > 0:
+                ShowObject(args[1], n == 3 ? Index(args[2]) : 1);
                 Run(Frames);
                 break;
             default:
@@ -127,6 +127,16 @@ public static class Host
     static float Num(string s)
     {
         return float.Parse(s, Inv);
+    }
+
+    static bool Nums(List<string> args, int from)
+    {
+        return args.Skip(from).All(a => float.TryParse(a, NumberStyles.Float, Inv, out _));
+    }
+
+    static int Index(string s)
+    {
+        return int.TryParse(s, NumberStyles.None, Inv, out int i) ? i : 0;
     }
 
     static List<string> Split(string line)
@@ -208,7 +218,16 @@ public static class Host
         if (go == null)
             return;
         foreach (var handler in Handlers<T>(go))
-            call(handler, data);
+        {
+            try
+            {
+                call(handler, data);
+            }
+            catch (Exception e)
+            {
+                Debug.LogError(e);
+            }
+        }
     }
 
     static PointerEventData Pointer(Vector2 position)
@@ -272,11 +291,12 @@ public static class Host
             Send<IPointerDownHandler>(go, data, (h, d) => h.OnPointerDown(d));
             UnityHost.RunFrame();
             Send<IBeginDragHandler>(go, data, (h, d) => h.OnBeginDrag(d));
+            // The finger moves in ten steps, then rests on the point while the dragged object catches up.
             const int steps = 10;
             var last = from;
-            for (int i = 1; i <= steps; i++)
+            for (int i = 1; i <= steps + 25; i++)
             {
-                var pos = Vector2.Lerp(from, to, i / (float)steps);
+                var pos = Vector2.Lerp(from, to, System.Math.Min(i / (float)steps, 1f));
                 UnityHost.SetPointer(pos, true);
                 data.position = pos;
                 data.delta = pos - last;

@@ -113,7 +113,7 @@ public static class Prefabs
         Make.Add<CarView>(car, ("isFree", number <= 2), ("anchorY", 1f + number % 3),
             ("frontWheelKey", frontKey), ("rearWheelKey", rearKey));
         Make.Add<CarMovementSimulator>(car, ("forwardTorque", 300), ("backTorque", -300));
-        var carWheel = Make.Add<CarWheel>(car, ("frontWheel", frontJoint), ("rearWheel", rearJoint), ("heroAnimation", heroAnimation));
+        var carWheel = Make.Add<CarWheel>(car, ("frontWheel", frontJoint), ("rearWheel", rearJoint), ("heroAnimation", heroAnimation), ("speedUp", 50f));
         carWheel.enabled = false;
         Make.Add<CarSounds>(car, ("startEngine", Make.Clip("startEngine", 1)), ("engineNormal", Make.Clip("engineNormal", 2)),
             ("engineAcceleration", Make.Clip("engineAcceleration", 2)), ("acceleration", Make.Clip("acceleration", 1)),

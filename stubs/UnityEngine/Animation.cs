@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine (UnityEngine) animation: an animator keeps its current state per
-// layer, its bools, triggers and layer weights; Play sets the state at once (no transitions, no
+// layer, its bools and layer weights; Play sets the state at once (no transitions, no
 // clips, no animation events). Values are kept in immutable collections so that a copied
 // component never shares them with its original.
 using System.Collections.Immutable;
@@ -10,7 +10,6 @@ namespace UnityEngine
     {
         private ImmutableDictionary<int, string> _states = ImmutableDictionary<int, string>.Empty;
         private ImmutableDictionary<string, bool> _bools = ImmutableDictionary<string, bool>.Empty;
-        private ImmutableHashSet<string> _triggers = ImmutableHashSet<string>.Empty;
         private ImmutableDictionary<int, float> _layerWeights = ImmutableDictionary<int, float>.Empty;
 
         // Layer -1 means the base layer here.
@@ -41,11 +40,6 @@ namespace UnityEngine
         public bool GetBool(string name)
         {
             return _bools.GetValueOrDefault(name);
-        }
-
-        public void SetTrigger(string name)
-        {
-            _triggers = _triggers.Add(name);
         }
 
         public void SetLayerWeight(int layerIndex, float weight)

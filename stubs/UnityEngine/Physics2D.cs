@@ -2,6 +2,7 @@
 // circle overlap tests; Simulate moves the bodies and sends the trigger and collision messages of
 // overlapping colliders. No physics engine.
 using System.Collections.Generic;
+using System.Linq;
 using System.Runtime.CompilerServices;
 
 namespace UnityEngine
@@ -37,44 +38,16 @@ namespace UnityEngine
 
     public class Collision2D
     {
-        private readonly Collider2D _self;
-
-        internal Collision2D(Collider2D self, Collider2D other)
+        internal Collision2D(Collider2D other)
         {
-            _self = self;
             collider = other;
         }
 
         public Collider2D collider { get; }
 
-        public Rigidbody2D rigidbody
-        {
-            get { return collider.attachedRigidbody; }
-        }
-
         public GameObject gameObject
         {
             get { return collider.gameObject; }
-        }
-
-        public Transform transform
-        {
-            get { return collider.transform; }
-        }
-
-        public Vector2 relativeVelocity
-        {
-            get
-            {
-                Vector2 mine = Velocity(_self.attachedRigidbody);
-                Vector2 theirs = Velocity(rigidbody);
-                return new Vector2(theirs.x - mine.x, theirs.y - mine.y);
-            }
-        }
-
-        private static Vector2 Velocity(Rigidbody2D body)
-        {
-            return body != null ? body.velocity : new Vector2(0f, 0f);
         }
     }
 
@@ -194,24 +167,10 @@ namespace UnityEngine
         // Hits nearest the camera (lowest z) first.
         private static RaycastHit2D[] Overlap(Vector2 origin, float radius)
         {
-            List<RaycastHit2D> hits = new List<RaycastHit2D>();
-            List<float> depths = new List<float>();
-            foreach (Shape2D shape in Shapes())
-            {
-                if (!shape.Touches(origin, radius))
-                {
-                    continue;
-                }
-                float z = shape.collider.transform.position.z;
-                int index = depths.Count;
-                while (index > 0 && depths[index - 1] > z)
-                {
-                    index--;
-                }
-                depths.Insert(index, z);
-                hits.Insert(index, new RaycastHit2D { collider = shape.collider, point = shape.ClosestPoint(origin) });
-            }
-            return hits.ToArray();
+            return Shapes().Where(shape => shape.Touches(origin, radius))
+                .OrderBy(shape => shape.collider.transform.position.z)
+                .Select(shape => new RaycastHit2D { collider = shape.collider, point = shape.ClosestPoint(origin) })
+                .ToArray();
         }
 
         private static void Send(Pair pair, string message, bool trigger)
@@ -226,7 +185,7 @@ namespace UnityEngine
             {
                 return;
             }
-            object argument = trigger ? other : new Collision2D(self, other);
+            object argument = trigger ? other : new Collision2D(other);
             GameObject target = self.gameObject;
             if (target.activeInHierarchy)
             {

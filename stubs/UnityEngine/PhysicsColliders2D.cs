@@ -5,7 +5,6 @@ namespace UnityEngine
     public abstract class Collider2D : Behaviour
     {
         public bool isTrigger { get; set; }
-        public Vector2 offset { get; set; }
         public PhysicsMaterial2D sharedMaterial { get; set; }
 
         public Rigidbody2D attachedRigidbody
@@ -47,7 +46,7 @@ namespace UnityEngine
 
         internal override Shape2D GetShape()
         {
-            return Box(offset, size);
+            return Box(new Vector2(0f, 0f), size);
         }
     }
 
@@ -59,7 +58,7 @@ namespace UnityEngine
         {
             Vector3 scale = transform.lossyScale;
             float worldRadius = radius * System.Math.Max(System.Math.Abs(scale.x), System.Math.Abs(scale.y));
-            return new Shape2D(this, WorldCenter(offset), new Vector2(0f, 0f), worldRadius);
+            return new Shape2D(this, WorldCenter(new Vector2(0f, 0f)), new Vector2(0f, 0f), worldRadius);
         }
     }
 
@@ -88,7 +87,7 @@ namespace UnityEngine
 
         internal override Shape2D GetShape()
         {
-            return Box(_boxCenter + offset, _boxSize);
+            return Box(_boxCenter, _boxSize);
         }
     }
 

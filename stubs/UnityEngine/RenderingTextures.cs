@@ -26,10 +26,6 @@ namespace UnityEngine
         private readonly int _height;
         private byte[] _data;
 
-        public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true)
-        {
-        }
-
         public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain)
         {
             _width = width;
