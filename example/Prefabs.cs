@@ -167,7 +167,7 @@ public static class Prefabs
         go.transform.localScale = new Vector3(72, 72, 1);
         Make.Sprite(go, 64, 64);
         CityScene.Box(go, 0.64f, 0.64f);
-        Make.Add<DragableSticker>(go, ("stickerTexture", Make.Texture(64, 64)));
+        Make.Add<DragableSticker>(go, ("stickerTexture", Make.Texture(64, 64, 255)));
         Sound(go, 2);
         UnityHost.RegisterPrefab("Stickers/" + type + "/" + key, go);
     }
