@@ -40,9 +40,14 @@ public abstract class Journey : Game
     protected void ToGarage()
     {
         ToCarList();
-        var items = Active("CarListItem(Clone)");
-        int free = items.FindIndex(i => i.transform.Find("Car_1") != null || i.transform.Find("Car_2") != null);
-        Run("tap CarListItem(Clone) " + (free + 1), "wait 4");
+        TapCar("Car_1", "Car_2");
+    }
+
+    // Taps the first list item that holds one of these cars.
+    protected void TapCar(params string[] cars)
+    {
+        int item = Active("CarListItem(Clone)").FindIndex(i => cars.Any(c => i.transform.Find(c) != null));
+        Run("tap CarListItem(Clone) " + (item + 1), "wait 4");
         Assert("Garage");
     }
 

@@ -77,13 +77,13 @@ public class PopupTests : Journey
     }
 
     [Fact]
-    public void TheRateButtonWaitsForASecondSessionAndAFinishedRaceAndGoesOnDislike()
+    public void TheRateButtonWaitsForAFinishedRaceAndGoesOnDislike()
     {
+        NextSession();
+        Assert.False(RateBtnShown); // a second session, but no race yet
         ToGarage();
         Race();
         Run("tap Home", "wait 4");
-        Assert.False(RateBtnShown); // the first session
-        NextSession();
         Assert.True(RateBtnShown);
         Run("tap RateBtn", "wait 1", "tap Dislike");
         Assert.True(Shown("ContactView"));
@@ -97,12 +97,14 @@ public class PopupTests : Journey
     }
 
     [Fact]
-    public void TheRatePopupFollowsARaceOnlyFromTheSecondSessionAndOncePerSession()
+    public void TheFirstSessionAsksNoRatingThenARaceBringsTheRatePopupOncePerSession()
     {
         ToGarage();
         Race();
         Race();
         Assert.False(Shown("RatePopup"));
+        Run("tap Home", "wait 4");
+        Assert.False(RateBtnShown);
         NextSession();
         ToGarage();
         Assert.False(Shown("RatePopup")); // not back from a race

@@ -35,21 +35,16 @@ public class PurchaseTests : Journey
         PassGate();
         Assert.Contains("Analytics: inapp/purhased {lockObjectName: car_", Log);
         Assert.Empty(Active("Lock"));
-        Assert.All(Object.FindObjectsOfType<CarListItem>(), i => Assert.False(i.lockObject.activeSelf));
+        var items = Object.FindObjectsOfType<CarListItem>();
+        Assert.All(items, i => Assert.False(i.lockObject.activeSelf));
+        Assert.All(items.SelectMany(i => i.GetComponentsInChildren<SpriteRenderer>()), r => Assert.Equal(Color.white, r.color));
         Assert.False(Shown("IAPPopup"));
 
-        Run("wait 2"); // the popup has let go of the EventSystem
-        ToGarageFromList();
+        Run("wait 1"); // the popup lets go of the EventSystem
+        TapCar("Car_3");
         Run("tap Right", "wait 2", "tap Right", "wait 3");
         Assert.True(Shown("P1(Clone)"));
         NoErrors(Log);
-    }
-
-    void ToGarageFromList()
-    {
-        var items = Active("CarListItem(Clone)");
-        Run("tap CarListItem(Clone) " + (items.FindIndex(i => i.transform.Find("Car_3") != null) + 1), "wait 4");
-        Assert.Equal("Garage", Scene);
     }
 
     [Fact]

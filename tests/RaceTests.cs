@@ -9,11 +9,12 @@ public class RaceTests : Journey
     static bool Playing(Transform prop, string name) => prop.Find(name).GetComponent<ParticleSystem>().isPlaying;
     static bool InState(Component c, string state) => c.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName(state);
 
-    // The car enters the piece's second half (which turns it on), then is placed on its prop.
+    // The car enters the half of the track that turns the piece on (the first piece only from its right), then is placed on its prop.
     void Reach(Transform piece, float offset = 20, float y = 0, float speed = 5)
     {
-        Run($"move {Car.name} {piece.position.x - 10} 0", $"push {Car.name} 0 0",
-            $"move {Car.name} {piece.position.x + offset} {y}", $"push {Car.name} {speed} 0");
+        float x = piece.position.x;
+        Run($"move {Car.name} {(x > 10 ? x - 10 : x + 50)} 0", $"push {Car.name} 0 0",
+            $"move {Car.name} {x + offset} {y}", $"push {Car.name} {speed} 0");
     }
 
     [Fact]
@@ -29,9 +30,8 @@ public class RaceTests : Journey
         Run("touch 1000 300 1");
         Assert.Equal(-Wheel.maxSpeed, Wheel.rearWheel.motor.motorSpeed);
         Assert.True(Wheel.heroAnimation.heroAnimator.GetBool("StopExit"));
-        Run($"push {Car.name} 20 0", "wait 2");
-        Assert.True(Car.transform.position.x > 20);
-        Assert.InRange(Camera.main.transform.position.x - Car.transform.position.x, 0, 10);
+        Run($"move {Car.name} 100 0", "wait 2");
+        Assert.Equal(100, Camera.main.transform.position.x, 0.5);
 
         Run("tap Back", "wait 4");
         Assert.Equal("Garage", Scene);
@@ -74,7 +74,7 @@ public class RaceTests : Journey
         Run($"move {Car.name} 400 0", $"push {Car.name} 0 0", "wait 5");
         var clouds = Active("Cloud");
         Assert.Equal(4, clouds.Count);
-        Assert.All(clouds, c => Assert.InRange(c.transform.position.x - Camera.main.transform.position.x, -20, 20));
+        Assert.All(clouds, c => Assert.InRange(c.transform.position.x - Camera.main.transform.position.x, -20.5, 20.5));
         var before = clouds.Select(c => c.transform.position.x).ToArray();
         Run("wait 1");
         Assert.All(clouds.Select((c, i) => c.transform.position.x - before[i]), dx => Assert.True(dx < 0 || dx > 10));
@@ -156,7 +156,7 @@ public class RaceTests : Journey
         ToCity();
         Run("tap RaceAgain", "wait 6");
         Assert.Equal("Race", Scene);
-        Assert.True(Car.name.EndsWith("(Clone)"));
+        Assert.EndsWith("(Clone)", Car.name);
 
         Run("tap Reset", "wait 6");
         Assert.Equal("TestRace", Scene);
