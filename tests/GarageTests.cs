@@ -3,30 +3,8 @@ using UnityEngine;
 using Xunit;
 
 // Tests that start in the Garage with the free car Car_1, chosen from the car list as a child would.
-public abstract class GarageGame : Game
+public abstract class GarageGame : Journey
 {
-    protected static string Scene => ScenesManager.instance.currentSceneName;
-
-    // From the start screen, or from the car list when already there.
-    protected void ToGarage()
-    {
-        if (Scene == "Start")
-            Run("tap Play", "wait 4");
-        var content = Find("Content").transform;
-        int n = 0;
-        for (int i = 0; i < content.childCount; i++)
-        {
-            var item = content.GetChild(i);
-            if (!item.gameObject.activeInHierarchy)
-                continue;
-            n++;
-            if (item.Find("Car_1") != null)
-                break;
-        }
-        Assert.Contains("car/click {key: Car_1}", Run("tap CarListItem(Clone) " + n, "wait 4"));
-        Assert.Equal("Garage", Scene);
-    }
-
     protected static string[] UpgradeKeys => CarView.instance.upgrades.Select(u => u.key).ToArray();
 
     protected static byte[] Pixels => CarView.instance.mainTexture.GetRawTextureData();

@@ -37,10 +37,12 @@ public abstract class Journey : Game
 
     protected void ToCarList() => Run("tap Play", "wait 4");
 
+    // With the free car Car_1, from the start screen or the car list.
     protected void ToGarage()
     {
-        ToCarList();
-        TapCar("Car_1", "Car_2");
+        if (Scene == "Start")
+            ToCarList();
+        TapCar("Car_1");
     }
 
     // Taps the first list item that holds one of these cars.
