@@ -1,5 +1,5 @@
-// Stand-in for the Unity engine's EventTrigger (UnityEngine.EventSystems): each pointer or drag
-// event invokes the callbacks of the entries registered for that event type.
+// Stand-in for the Unity engine's EventTrigger (UnityEngine.EventSystems): each pointer down, up or
+// click invokes the callbacks of the entries registered for that event type.
 using System;
 using System.Collections.Generic;
 using UnityEngine.Events;
@@ -8,18 +8,12 @@ namespace UnityEngine.EventSystems
 {
     public enum EventTriggerType
     {
-        PointerEnter = 0,
-        PointerExit = 1,
         PointerDown = 2,
         PointerUp = 3,
-        PointerClick = 4,
-        Drag = 5,
-        BeginDrag = 13,
-        EndDrag = 14
+        PointerClick = 4
     }
 
-    public class EventTrigger : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler, IPointerDownHandler,
-        IPointerUpHandler, IPointerClickHandler, IBeginDragHandler, IDragHandler, IEndDragHandler
+    public class EventTrigger : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerClickHandler
     {
         [Serializable]
         public class TriggerEvent : UnityEvent<BaseEventData>
@@ -38,7 +32,6 @@ namespace UnityEngine.EventSystems
         public List<Entry> triggers
         {
             get { return m_Delegates; }
-            set { m_Delegates = value; }
         }
 
         void Execute(EventTriggerType id, BaseEventData eventData)
@@ -50,16 +43,6 @@ namespace UnityEngine.EventSystems
                     entry.callback.Invoke(eventData);
                 }
             }
-        }
-
-        public virtual void OnPointerEnter(PointerEventData eventData)
-        {
-            Execute(EventTriggerType.PointerEnter, eventData);
-        }
-
-        public virtual void OnPointerExit(PointerEventData eventData)
-        {
-            Execute(EventTriggerType.PointerExit, eventData);
         }
 
         public virtual void OnPointerDown(PointerEventData eventData)
@@ -75,21 +58,6 @@ namespace UnityEngine.EventSystems
         public virtual void OnPointerClick(PointerEventData eventData)
         {
             Execute(EventTriggerType.PointerClick, eventData);
-        }
-
-        public virtual void OnBeginDrag(PointerEventData eventData)
-        {
-            Execute(EventTriggerType.BeginDrag, eventData);
-        }
-
-        public virtual void OnDrag(PointerEventData eventData)
-        {
-            Execute(EventTriggerType.Drag, eventData);
-        }
-
-        public virtual void OnEndDrag(PointerEventData eventData)
-        {
-            Execute(EventTriggerType.EndDrag, eventData);
         }
     }
 }

@@ -28,8 +28,6 @@ public static class Random
 {
     internal static System.Random rng = new System.Random();
 
-    public static void InitState(int seed) => rng = new System.Random(seed);
-
     public static int Range(int minInclusive, int maxExclusive) => minInclusive < maxExclusive ? rng.Next(minInclusive, maxExclusive) : minInclusive;
 
     public static float Range(float minInclusive, float maxInclusive) => minInclusive + (float)rng.NextDouble() * (maxInclusive - minInclusive);
