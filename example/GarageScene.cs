@@ -9,6 +9,7 @@ public static class GarageScene
     public static void Build()
     {
         var canvas = Make.Scene();
+        canvas.parent.gameObject.AddComponent<Physics2DRaycaster>();
 
         var controller = Make.Obj("GarageController");
         var spawn = Make.Obj("CarSpawnPoint");
@@ -119,17 +120,18 @@ public static class GarageScene
         Make.Add<WheelDropCell>(go, ("wheelPosition", position), ("highlight", highlight));
     }
 
-    static GameObject Panel(string name, Transform station)
+    static GameObject Panel(string name, Transform station, float scale = Make.PixelScale)
     {
         var panel = Make.UI(name, station, 0, 0, Make.ScreenWidth, Make.ScreenHeight);
-        panel.transform.localScale = new Vector3(Make.PixelScale, Make.PixelScale, 1);
+        panel.transform.localScale = new Vector3(scale, scale, 1);
         return panel;
     }
 
     static UpgradeDepartment Upgrades(Transform view)
     {
         var station = Make.Obj("UpgradesStation", view, 2 * Station);
-        var panel = Panel("UpgradePanel", station.transform);
+        // UpgradePlatform scales an upgrade by 150, so at 1/150 it has the size on the platform that it has on the car.
+        var panel = Panel("UpgradePanel", station.transform, 1 / 150f);
         Platform("DefaultPlatform", panel.transform, -450, "Default", Prefabs.DefaultUpgrades, true, UpgradesAttachingBehavior.Default);
         Platform("OnlyOnePlatform", panel.transform, -150, "OnlyOne", Prefabs.OnlyOneUpgrades, true, UpgradesAttachingBehavior.OnlyOne);
         Platform("BalloonPlatform", panel.transform, 150, "Balloons", Prefabs.BalloonUpgrades, true, UpgradesAttachingBehavior.Balloon);

@@ -185,18 +185,79 @@ public static class Host
             .Where(g => g.name == name).Skip(index - 1).FirstOrDefault();
     }
 
-    // Overlay canvases (root objects with a Canvas) are laid out in screen pixels around the screen centre.
     static Vector2 ScreenOf(GameObject go)
     {
-        var p = go.transform.position;
-        var root = go.transform.root;
-        if (root.GetComponent<Canvas>() != null || Camera.main == null)
+        return ScreenOf(go.transform, go.transform.position);
+    }
+
+    // Overlay canvases (UI outside the cameras) are laid out in screen pixels around the screen centre.
+    static Vector2 ScreenOf(Transform t, Vector3 p)
+    {
+        var root = t.root;
+        if (Overlay(t) || Camera.main == null)
         {
             float scale = root.localScale.x == 0 ? 1 : root.localScale.x;
             return new Vector2((p.x - root.position.x) / scale + Screen.width / 2f, (p.y - root.position.y) / scale + Screen.height / 2f);
         }
         var s = Camera.main.WorldToScreenPoint(p);
         return new Vector2(s.x, s.y);
+    }
+
+    static bool Overlay(Transform t)
+    {
+        return t.root.GetComponent<Camera>() == null && Canvases(t).Any();
+    }
+
+    static IEnumerable<Canvas> Canvases(Transform t)
+    {
+        for (; t != null; t = t.parent)
+            foreach (var canvas in t.GetComponents<Canvas>())
+                yield return canvas;
+    }
+
+    // What Unity's EventSystem hits at a screen point: the topmost UI graphic that takes raycasts
+    // (overlay canvases over the cameras' canvases, later in the hierarchy over earlier), else,
+    // where the camera has a physics raycaster, the collider nearest the camera.
+    static GameObject Hit(Vector2 point)
+    {
+        GameObject hit = null;
+        foreach (var go in UnityHost.RootObjects().ToArray().SelectMany(r => Active(r.transform)))
+            if (Raycastable(go) && Inside(go, point) && (hit == null || Overlay(go.transform) || !Overlay(hit.transform)))
+                hit = go;
+        var raycaster = Camera.main == null ? null : Camera.main.GetComponent<PhysicsRaycaster>();
+        if (hit != null || raycaster == null || !raycaster.enabled)
+            return hit;
+        var world = Camera.main.ScreenToWorldPoint(new Vector3(point.x, point.y, 0));
+        if (raycaster is Physics2DRaycaster)
+            return Physics2D.RaycastAll(world, Vector2.zero).Select(h => h.collider.gameObject).OrderBy(g => g.transform.position.z).FirstOrDefault();
+        return Physics.Raycast(world, Vector3.forward, out RaycastHit hit3D) ? hit3D.collider.gameObject : null;
+    }
+
+    // A graphic on enabled canvases, with no CanvasGroup above it that lets raycasts through.
+    static bool Raycastable(GameObject go)
+    {
+        if (!go.GetComponents<UnityEngine.UI.Graphic>().Any(g => g.enabled && g.raycastTarget) || !Canvases(go.transform).Any()
+            || Canvases(go.transform).Any(c => !c.enabled))
+            return false;
+        for (var t = go.transform; t != null; t = t.parent)
+            if (t.GetComponents<CanvasGroup>().Any(g => g.enabled && !g.blocksRaycasts))
+                return false;
+        return true;
+    }
+
+    static bool Inside(GameObject go, Vector2 point)
+    {
+        if (!(go.transform is RectTransform t))
+            return false;
+        var rect = t.rect;
+        var a = ScreenOf(t, t.TransformPoint(new Vector3(rect.x, rect.y, 0)));
+        var b = ScreenOf(t, t.TransformPoint(new Vector3(rect.x + rect.width, rect.y + rect.height, 0)));
+        var min = new Vector2(Math.Min(a.x, b.x), Math.Min(a.y, b.y));
+        var max = new Vector2(Math.Max(a.x, b.x), Math.Max(a.y, b.y));
+        // A full-screen overlay (an open popup's backdrop) covers the scene off the screen too.
+        if (Overlay(t) && min.x <= 0 && min.y <= 0 && max.x >= Screen.width && max.y >= Screen.height)
+            return true;
+        return point.x >= min.x && point.x <= max.x && point.y >= min.y && point.y <= max.y;
     }
 
     static GameObject Handler<T>(GameObject target)
@@ -250,27 +311,26 @@ public static class Host
             Console.WriteLine(verb + ": the EventSystem is off, " + name + " gets nothing");
             go = null;
         }
-        else if (go.GetComponents<UnityEngine.UI.Graphic>().Length > 0 && !go.GetComponents<UnityEngine.UI.Graphic>().Any(g => g.enabled && g.raycastTarget))
-        {
-            Console.WriteLine(verb + ": " + name + " is not hit, its Graphic is off");
-            go = null;
-        }
         return go;
     }
 
+    // The touch lands where the object is; the events go to what is hit there.
     static void Tap(string name, int index)
     {
         var go = Target("tap", name, index);
         if (go != null)
         {
             var pos = ScreenOf(go);
+            go = Hit(pos);
+            if (go == null)
+                Console.WriteLine("tap: nothing takes a touch at " + name + " (" + F(pos.x) + ", " + F(pos.y) + ")");
             var data = Pointer(pos);
             UnityHost.SetPointer(pos, true);
             Send<IPointerEnterHandler>(go, data, (h, d) => h.OnPointerEnter(d));
             Send<IPointerDownHandler>(go, data, (h, d) => h.OnPointerDown(d));
             UnityHost.RunFrame();
             UnityHost.SetPointer(pos, false);
-            if (go.activeInHierarchy)
+            if (go != null && go.activeInHierarchy)
             {
                 Send<IPointerUpHandler>(go, data, (h, d) => h.OnPointerUp(d));
                 Send<IPointerClickHandler>(go, data, (h, d) => h.OnPointerClick(d));

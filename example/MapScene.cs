@@ -1,11 +1,13 @@
 // Part of the host that plays the Unity player's part: the map scene ("Map").
 using UnityEngine;
+using UnityEngine.EventSystems;
 
 public static class MapScene
 {
     public static void Build()
     {
         var canvas = Make.Scene();
+        canvas.parent.gameObject.AddComponent<PhysicsRaycaster>();
         Piece(-3.5f, new Color(0.3f, 0.7f, 0.3f), "city_park");
         Piece(3.5f, new Color(0.3f, 0.5f, 0.9f), "city_center");
         Make.Button("MapBack", canvas, -560, 290, () => ScenesManager.instance.LoadPreviousScene());

@@ -39,14 +39,17 @@ public static class OutDoorScene
         StartScene.RateButton(canvas, 560, 290);
     }
 
-    // The list item prefab: a page-wide button whose lock covers the car; OutDoorCars fills in the rest.
+    // The list item prefab: a page-wide button under a lock overlay; OutDoorCars fills in the rest.
+    // The lock covers its page and the page's column above and below it: a swipe throws the cars
+    // up off their pages (the stand-in has no gravity to bring them back), and a touch on a locked
+    // car still meets its lock.
     static GameObject ListItem()
     {
         UnityHost.buildingAssets = true;
         var item = Make.UI("CarListItem", null, 0, 0, Make.ScreenWidth, Make.ScreenHeight);
         item.AddComponent<Image>();
         item.AddComponent<Button>();
-        var lockObject = Make.UI("Lock", item.transform, 640, 0, 400, 400);
+        var lockObject = Make.UI("Lock", item.transform, 0, 0, Make.ScreenWidth, Make.ScreenHeight * 1000);
         lockObject.AddComponent<Image>();
         lockObject.AddComponent<Lock>();
         Make.Add<CarListItem>(item, ("lockObject", lockObject));

@@ -36,24 +36,31 @@ public class CarListTests : GarageGame
         Assert.NotEqual(Math.Round(start), Math.Round(Page(list)));
         Assert.NotEqual(angle, wheel.eulerAngles.z);
 
-        ToGarage();
+        // The swipe threw the cars up off their pages (the stand-in has no gravity); a free car's page still takes a tap.
+        int page = Active("CarListItem(Clone)").FindIndex(i => i.transform.Find("Car_1") != null) + 1;
+        Run("tap CarListItem(Clone) " + page, "wait 4");
+        Assert.Equal("Garage", Scene);
         Assert.Equal("Car_1", CarManager.instance.currentCarKey);
         Assert.DoesNotContain("Error:", Log);
     }
 
     [Fact]
-    public void TappingALockOpensThePurchasePopupInsteadOfTheGarage()
+    public void TappingALockedCarOpensThePurchasePopupBeforeAndAfterASwipeAndThePopupCoversTheList()
     {
         Run("tap Play", "wait 4");
-        // The host taps the first active Lock in the list's order.
-        var item = Find("Content").transform.Cast<Transform>().First(i => i.GetComponent<CarListItem>().lockObject.activeInHierarchy);
-        var key = item.GetComponentInChildren<CarView>().name;
-        var log = Run("tap Lock", "wait 2");
-        Assert.True(Cars.IAPPopup.instance.gameObject.activeInHierarchy);
-        Assert.Same(Cars.IAPPopup.instance, PopupsController.activePopups.Last());
-        Assert.Equal("car_" + key, BookStore.UserPreferences.instance.lastTouchedIAP);
-        Assert.DoesNotContain("car/click", log);
-        Assert.Equal("OutDoor", Scene);
+        var locked = Find("Content").transform.Cast<Transform>().Where(i => i.GetComponent<CarListItem>().lockObject.activeSelf)
+            .Select(i => i.GetComponentInChildren<CarView>().name).ToArray();
+        foreach (var (car, before) in new[] { (locked[0], "wait 0"), (locked[^1], "drag CarsList -300 360") })
+        {
+            var log = Run(before, "wait 2", "tap " + car, "wait 2");
+            Assert.True(Cars.IAPPopup.instance.gameObject.activeInHierarchy);
+            Assert.Equal("car_" + car, BookStore.UserPreferences.instance.lastTouchedIAP);
+            Assert.DoesNotContain("car/click", log);
+            // The open popup covers the list: a free car and the home button behind it get nothing.
+            Run("tap Car_1", "tap Home", "wait 2");
+            Assert.Equal("OutDoor", Scene);
+            Run("tap Close", "wait 1");
+        }
         Assert.DoesNotContain("Error:", Log);
     }
 }

@@ -45,11 +45,10 @@ public abstract class Journey : Game
         TapCar("Car_1");
     }
 
-    // Taps the first list item that holds one of these cars.
-    protected void TapCar(params string[] cars)
+    // A free car, or any car after a purchase, goes to the Garage.
+    protected void TapCar(string car)
     {
-        int item = Active("CarListItem(Clone)").FindIndex(i => cars.Any(c => i.transform.Find(c) != null));
-        Run("tap CarListItem(Clone) " + (item + 1), "wait 4");
+        Run("tap " + car, "wait 4");
         Assert("Garage");
     }
 

@@ -46,6 +46,7 @@ public class PopupTests : Journey
         var mail = Run("tap ParentsContact", "wait 1");
         Assert.Contains("Analytics: forparents_writeletter", mail);
         Assert.Contains("OpenURL: mailto:support@example.com", mail);
+        Assert.Contains("Platform%3A%20Android", mail);
         Assert.False(Shown("ForParentsPopup"));
         NoErrors(Log);
     }
@@ -117,6 +118,20 @@ public class PopupTests : Journey
     }
 
     [Fact]
+    public void OnAndroidTheFourthConditionShowsTheRatePopupPastFifteenSessions()
+    {
+        var prefs = BookStore.UserPreferences.instance;
+        prefs.prefs.Set("show_native_first_rate", false);
+        prefs.prefs.Set("show_native_third_rate", false);
+        prefs.prefs.Set("session", 16);
+        ToGarage();
+        Race();
+        Run("wait 1");
+        Assert.True(Shown("RatePopup"));
+        Assert.False(prefs.prefs.Get("show_native_fourth_rate", true));
+    }
+
+    [Fact]
     public void BackGoesBackAlongThePathAndQuitsOnTheStartScreen()
     {
         ToGarage();
@@ -158,6 +173,9 @@ public class PopupTests : Journey
         Run("tap Race", "wait 4", "tap MapPiece", "wait 0.2");
         var content = Find("LoadingScreen").transform.Find("Content");
         Assert.True(content.gameObject.activeSelf);
+        var canvas = content.GetComponent<Canvas>();
+        Assert.True(canvas.enabled);
+        Assert.All(Object.FindObjectsOfType<Canvas>().Where(c => c != canvas), c => Assert.False(c.enabled));
         Assert.False(Touchable);
         Assert.Contains("the EventSystem is off", Run("tap Back"));
         var dot = content.Find("Dot").localScale.x;
@@ -165,6 +183,8 @@ public class PopupTests : Journey
         Assert.NotEqual(dot, content.Find("Dot").localScale.x);
         Run("wait 6");
         Assert.False(content.gameObject.activeSelf);
+        Assert.True(canvas.enabled);
+        Assert.All(Object.FindObjectsOfType<Canvas>(), c => Assert.True(c.enabled));
         Assert.True(Touchable);
         Assert.Equal("City", Scene);
     }

@@ -6,12 +6,15 @@ using Xunit;
 public class SaveLoadTests : GarageGame
 {
     string SavedCar => Path.Combine(dataPath, "Cars", "Car_1.amayacar");
+    static Transform Upgrade => CarView.instance.transform.Find("Upgrades").GetChild(0);
+    float _upgradeScale;
 
     // Paints the car, fits a W3 front wheel and a D1 upgrade, then races: the car is saved on the way to the Map.
     byte[] DressAndRace()
     {
         Run("tap Color 3", "touch 640 212 0.3", "tap Right", "wait 1", "drag WheelW3 701 101",
             "tap Right", "wait 1", "drag D1(Clone) 660 164");
+        _upgradeScale = Upgrade.lossyScale.x;
         var pixels = Pixels;
         Run("tap Race", "wait 3");
         Assert.Equal("Map", Scene);
@@ -24,7 +27,8 @@ public class SaveLoadTests : GarageGame
         Assert.Equal("Car_1(Clone)", CarView.instance.name);
         Assert.Equal("W3", CarView.instance.frontWheelKey);
         Assert.Equal(new[] { "D1" }, UpgradeKeys);
-        Assert.Equal("D1(Clone)", CarView.instance.transform.Find("Upgrades").GetChild(0).name);
+        Assert.Equal("D1(Clone)", Upgrade.name);
+        Assert.Equal(_upgradeScale, Upgrade.lossyScale.x, 3); // the size it had when dropped
         Assert.Equal(pixels, Pixels);
     }
 

@@ -7,8 +7,7 @@ public enum RuntimePlatform
 {
     OSXPlayer = 1,
     IPhonePlayer = 8,
-    Android = 11,
-    LinuxPlayer = 13
+    Android = 11
 }
 
 public enum NetworkReachability
@@ -22,7 +21,8 @@ public static class Application
     internal static string dataPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "unity-data");
     internal static bool online = true;
 
-    public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
+    // The player is an Android phone, the platform the game is made for.
+    public static RuntimePlatform platform => RuntimePlatform.Android;
     public static string persistentDataPath => dataPath;
     public static NetworkReachability internetReachability => online ? NetworkReachability.ReachableViaLocalAreaNetwork : NetworkReachability.NotReachable;
 
