@@ -16,9 +16,12 @@ public class ScenesManager : MonoBehaviour
     public static event Action onCarsListLoaded;
     public static event Action onGarageLoaded;
 
+    // The scene that ScenesManager itself loaded (or the first scene): the race tools load "Race"
+    // and "TestRace" with SceneManager directly, and those scenes keep the City's name.
     public string currentSceneName;
 
     private readonly Stack<string> _scenesPath = new Stack<string>();
+    private string _runningSceneName;
 
     void Awake()
     {
@@ -60,6 +63,7 @@ public class ScenesManager : MonoBehaviour
             _scenesPath.Push(currentSceneName);
         }
 
+        currentSceneName = sceneName;
         SceneManager.LoadScene(sceneName);
     }
 
@@ -69,6 +73,7 @@ public class ScenesManager : MonoBehaviour
             return;
 
         var previousScene = _scenesPath.Pop();
+        currentSceneName = previousScene;
         LoadLoadingScreen(() => SceneManager.LoadScene(previousScene));
     }
 
@@ -82,15 +87,18 @@ public class ScenesManager : MonoBehaviour
 
     private void OnSceneLoaded(Scene scene, LoadSceneMode mode)
     {
-        // Only the way back from a race leads from the City to the Garage.
-        if (currentSceneName == "City" && scene.name == "Garage")
+        if (string.IsNullOrEmpty(currentSceneName))
+            currentSceneName = scene.name;
+
+        // Only the way back from a race leads from the City (the name the scene left went by) to the Garage.
+        if (_runningSceneName == "City" && scene.name == "Garage")
         {
             BookStore.UserPreferences.instance.trackFinishCount++;
             BookStore.UserPreferences.instance.Save();
             RateManager.instance.isStartFromRace = true;
         }
 
-        currentSceneName = scene.name;
+        _runningSceneName = currentSceneName;
 
         // In the City the TracksGenerator hides the loading screen once the track is built.
         if (scene.name != "City")

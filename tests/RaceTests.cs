@@ -6,6 +6,7 @@ public class RaceTests : Journey
 {
     static Transform Piece(string name) => GameObject.Find("TracksGenerator").transform.Find(name);
     static CarWheel Wheel => Car.GetComponent<CarWheel>();
+    static string ActiveScene => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name;
     static bool Playing(Transform prop, string name) => prop.Find(name).GetComponent<ParticleSystem>().isPlaying;
     static bool InState(Component c, string state) => c.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName(state);
 
@@ -152,21 +153,26 @@ public class RaceTests : Journey
     [Fact]
     public void TheRaceToolsReloadResetAndSwitchCars()
     {
-        // Taps here also reach CarWheel, which throws without its CarSounds outside the City (first commit): no NoErrors.
         ToCity();
         Run("tap RaceAgain", "wait 6");
-        Assert.Equal("Race", Scene);
+        Assert.Equal("Race", ActiveScene);
         Assert.EndsWith("(Clone)", Car.name);
 
         Run("tap Reset", "wait 6");
-        Assert.Equal("TestRace", Scene);
+        Assert.Equal("TestRace", ActiveScene);
+        // Loaded past ScenesManager, the scene keeps the City's name and runs as the City does: the engine starts, a touch drives.
+        Assert.Equal("City", Scene);
+        Run("touch 1000 300 1");
+        Assert.True(Car.GetComponent<CarSounds>()._startedEngine);
+        Assert.Equal(-Wheel.maxSpeed, Wheel.rearWheel.motor.motorSpeed);
         var list = Find("CarList").GetComponent<CarList>();
         Run("tap ChangeCar");
         Assert.Equal(1, list.current);
         Assert.True(list.cars[1].activeSelf && !list.cars[0].activeSelf);
 
         Run("tap ToGarage", "wait 4");
-        Assert.Equal("Garage", Scene);
+        Assert.Equal("Garage", ActiveScene);
+        NoErrors(Log);
     }
 
     [Fact]
