@@ -16,12 +16,10 @@ public class ScenesManager : MonoBehaviour
     public static event Action onCarsListLoaded;
     public static event Action onGarageLoaded;
 
-    // The scene that ScenesManager itself loaded (or the first scene): the race tools load "Race"
-    // and "TestRace" with SceneManager directly, and those scenes keep the City's name.
+    // The race tools' scenes "Race" and "TestRace" keep the name of the race they were loaded from.
     public string currentSceneName;
 
     private readonly Stack<string> _scenesPath = new Stack<string>();
-    private string _runningSceneName;
 
     void Awake()
     {
@@ -63,7 +61,6 @@ public class ScenesManager : MonoBehaviour
             _scenesPath.Push(currentSceneName);
         }
 
-        currentSceneName = sceneName;
         SceneManager.LoadScene(sceneName);
     }
 
@@ -73,7 +70,6 @@ public class ScenesManager : MonoBehaviour
             return;
 
         var previousScene = _scenesPath.Pop();
-        currentSceneName = previousScene;
         LoadLoadingScreen(() => SceneManager.LoadScene(previousScene));
     }
 
@@ -87,18 +83,23 @@ public class ScenesManager : MonoBehaviour
 
     private void OnSceneLoaded(Scene scene, LoadSceneMode mode)
     {
-        if (string.IsNullOrEmpty(currentSceneName))
-            currentSceneName = scene.name;
+        var sceneName = scene.name == "Race" || scene.name == "TestRace" ? currentSceneName : scene.name;
 
-        // Only the way back from a race leads from the City (the name the scene left went by) to the Garage.
-        if (_runningSceneName == "City" && scene.name == "Garage")
+        // Only the way back from a race leads from the City to the Garage.
+        if (currentSceneName == "City" && sceneName == "Garage")
         {
             BookStore.UserPreferences.instance.trackFinishCount++;
             BookStore.UserPreferences.instance.Save();
             RateManager.instance.isStartFromRace = true;
         }
 
-        _runningSceneName = currentSceneName;
+        // A scene on the back path that arrives past LoadScene (the race's ToGarage) drops the path down to it.
+        if (_scenesPath.Contains(sceneName))
+        {
+            while (_scenesPath.Pop() != sceneName) { }
+        }
+
+        currentSceneName = sceneName;
 
         // In the City the TracksGenerator hides the loading screen once the track is built.
         if (scene.name != "City")

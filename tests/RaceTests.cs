@@ -154,6 +154,7 @@ public class RaceTests : Journey
     public void TheRaceToolsReloadResetAndSwitchCars()
     {
         ToCity();
+        int races = BookStore.UserPreferences.instance.trackFinishCount;
         Run("tap RaceAgain", "wait 6");
         Assert.Equal("Race", ActiveScene);
         Assert.EndsWith("(Clone)", Car.name);
@@ -170,8 +171,14 @@ public class RaceTests : Journey
         Assert.Equal(1, list.current);
         Assert.True(list.cars[1].activeSelf && !list.cars[0].activeSelf);
 
+        // Past ScenesManager too, the Garage goes by its own name, counts the race once, and back leads to the car list.
         Run("tap ToGarage", "wait 4");
-        Assert.Equal("Garage", ActiveScene);
+        Assert.Equal("Garage", Scene);
+        Assert.Null(Car.GetComponent<CarSounds>());
+        Assert.Equal(races + 1, BookStore.UserPreferences.instance.trackFinishCount);
+        Run("key escape", "wait 4");
+        Assert.Equal("OutDoor", Scene);
+        Assert.Equal(races + 1, BookStore.UserPreferences.instance.trackFinishCount);
         NoErrors(Log);
     }
 
