@@ -39,7 +39,7 @@ public class BalloonExplode : MonoBehaviour {
     }
   }
   
-  void FixedUpdate()
+  void Update()
   {
     if(Input.GetMouseButtonDown(0))
       BalloonTap();

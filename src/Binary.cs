@@ -7,7 +7,7 @@ public static class Binary
     {
         path = Path.Combine(path, carModel.key + ".amayacar");
         BinaryFormatter formatter = new BinaryFormatter();
-        using (FileStream fs = new FileStream(path, FileMode.OpenOrCreate))
+        using (FileStream fs = new FileStream(path, FileMode.Create))
         {
             formatter.Serialize(fs, carModel);
         }

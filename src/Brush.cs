@@ -25,9 +25,8 @@ public class Brush : MonoBehaviour {
 
     void Start()
     {
-        // Only Rail pre-reads the brush pixels, yet CustomPattern and Sand also pass _pixels, so
-        // for them it stays null.
-        if (drawMode == DrawMode.Rail)
+        // The tools that take brush pixels (CustomPattern, Rail, Sand) pre-read them here.
+        if (drawMode == DrawMode.Rail || drawMode == DrawMode.CustomPattern || drawMode == DrawMode.Sand)
         {
             _pixels = _magicPaint.PreReadTex(brush);
         }

@@ -8,8 +8,8 @@ public class ColoredItem
 	public RawImage rawImage;
 	public Text text;
 
-	public Color normalColor = new Color(255,255,255);
-	public Color pressedColor = new Color(150,150,150);
+	public Color normalColor = new Color(1f,1f,1f);
+	public Color pressedColor = new Color(150/255f,150/255f,150/255f);
 
 	public void SetColor(Color color)
 	{

@@ -64,6 +64,8 @@ public class CarWheel : MonoBehaviour
     private Vector2 _dragPointOffset;
     private float _dragLastPos;
     private float _wheelJointFrequency;
+    // A release seen in Update, kept for the next physics step, which may not run in that frame.
+    private bool _released;
 
     public HeroAnimation heroAnimation;
     [HideInInspector]
@@ -439,6 +441,14 @@ public class CarWheel : MonoBehaviour
         return _dragging;
     }
 
+    void Update()
+    {
+        if (Input.GetMouseButtonUp(0))
+        {
+            _released = true;
+        }
+    }
+
     void FixedUpdate()
     {
         Vector3 tempV = t.eulerAngles;
@@ -489,8 +499,9 @@ public class CarWheel : MonoBehaviour
 
         // Releasing the touch lets both wheels roll free with some drag, and restarts the idle
         // timer.
-        if (Input.GetMouseButtonUp(0))
+        if (_released)
         {
+            _released = false;
             StopDragCar();
 
             rearWheel.useMotor = false;

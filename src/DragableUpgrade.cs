@@ -98,6 +98,9 @@ public class DragableUpgrade : MonoBehaviour, IBeginDragHandler, IDragHandler, I
 
     public void OnEndDrag(PointerEventData eventData)
     {
+        if(upgradeState != UpgradeState.Dragging)
+            return;
+
         RaycastHit2D hit2D;
         bool isOver = Raycast(out hit2D);
 
@@ -147,8 +150,7 @@ public class DragableUpgrade : MonoBehaviour, IBeginDragHandler, IDragHandler, I
                     _upgradePlatform.AddUpgradeToQueue(drag.key);
                     _upgradePlatform.CreateNextUpgrade();
 
-                    // This state is overwritten with Attached below, so it never lasts.
-                    upgradeState = UpgradeState.FlyingUp;
+                    drag.upgradeState = UpgradeState.FlyingUp;
                     drag.FlyUp();
                 }
 

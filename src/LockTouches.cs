@@ -23,7 +23,7 @@ public class LockTouches : MonoBehaviour
 
     public static bool IsLocked()
     {
-        return eventSystem.enabled;
+        return eventSystem != null && !eventSystem.enabled;
     }
 
     public static void Lock()

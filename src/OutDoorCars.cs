@@ -153,7 +153,7 @@ public class OutDoorCars : MonoBehaviour
  		to = _randomCarsQueue.Dequeue();
 
 		// Near the end the pair wraps, e.g. with 10 cars, to 9 and distance 2: from 1, to -1.
-		if (to + distance <= _totalCarsCount)
+		if (to + distance < _totalCarsCount)
 		{
 			from = to + distance;
 		}

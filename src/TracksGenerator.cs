@@ -267,7 +267,7 @@ public class TracksGenerator : MonoBehaviour {
         IEnumerable<T> query;
         do {
             output = input;
-            var orderedQuery = input.OrderBy(x => rnd.Next());
+            var orderedQuery = input.OrderBy(x => rnd.Next()).ToArray();
             query = orderedQuery;
         } while (output.SequenceEqual(query));
         return query.ToArray();

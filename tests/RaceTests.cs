@@ -200,6 +200,9 @@ public class RaceTests : Journey
         Run("wait 4.3");
         Assert.True(animator.enabled);
         Assert.True(Find("SoundsPlayer").GetComponent<AudioSource>().isPlaying);
+        // Away from the Garage's platforms an upgrade cannot be dragged off the car.
+        Run("drag D1(Clone) 100 100", "wait 1");
+        Assert.Same(upgrades, rockets.parent);
         NoErrors(Log);
     }
 }
