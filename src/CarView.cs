@@ -108,7 +108,7 @@ public class CarView : MonoBehaviour
         if (ScenesManager.instance.currentSceneName.Equals("City"))
         {
             FixedJoint2D[] allFixedJoints = transform.GetComponentsInChildren<FixedJoint2D>();
-            for (int i = 0, count1 = allFixedJoints.Length; i < count1; i++)
+            for (int i = 0, jointsCount = allFixedJoints.Length; i < jointsCount; i++)
             {
                 // Turning off auto-configured anchors keeps the joint anchors fixed where they are
                 // now.
@@ -139,8 +139,8 @@ public class CarView : MonoBehaviour
         u = new UpgradeModel();
         u.key = upgrade.key;
         u.type = upgrade.type;
-        Vector3 upgrade_pos = upgrade.transform.localPosition;
-        u.position = ConvertVector3ToCustomVector3(new Vector3(upgrade_pos.x, upgrade_pos.y, 0f));
+        Vector3 upgradePosition = upgrade.transform.localPosition;
+        u.position = ConvertVector3ToCustomVector3(new Vector3(upgradePosition.x, upgradePosition.y, 0f));
         upgrades.Add(u);
 
         dragableUpgrades.Add(upgrade.GetComponent<DragableUpgrade>());

@@ -29,7 +29,7 @@ public class CustomInfinityScrollSnap : MonoBehaviour, IBeginDragHandler
 	private int _totalPages;
 	private bool _canMoveToClosest;
 
-	private float _movementTreshold = 0.0005f;
+	private float _movementThreshold = 0.0005f;
 
 	void Awake()
 	{
@@ -199,7 +199,7 @@ public class CustomInfinityScrollSnap : MonoBehaviour, IBeginDragHandler
 
 		float target = isAlignToCurrentPage ? _currentPage * _step : (_currentPage + 1) * _step;
 		// The threshold stops the lerp, which never reaches the target exactly.
-		while (_scrollRect.horizontalNormalizedPosition < target - _movementTreshold)
+		while (_scrollRect.horizontalNormalizedPosition < target - _movementThreshold)
 		{
 			_scrollRect.horizontalNormalizedPosition = Mathf.Lerp(_scrollRect.horizontalNormalizedPosition, target, scrollSpeed);
 			yield return null;
@@ -219,7 +219,7 @@ public class CustomInfinityScrollSnap : MonoBehaviour, IBeginDragHandler
 		}
 
 		float target = isAlignToCurrentPage ? _currentPage * _step : (_currentPage - 1) * _step;
-		while (_scrollRect.horizontalNormalizedPosition > target + _movementTreshold)
+		while (_scrollRect.horizontalNormalizedPosition > target + _movementThreshold)
 		{
 			_scrollRect.horizontalNormalizedPosition = Mathf.Lerp(_scrollRect.horizontalNormalizedPosition, target, scrollSpeed);
 			yield return null;

@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class DragableObjects : MonoBehaviour
 {
-    public static DragableObjects intstance;
+    public static DragableObjects instance;
 
     public bool isDragging;
 

@@ -90,12 +90,12 @@ public class RateManager : MonoBehaviour
 
     private void Start()
     {
-        ScenesManager.onMainMenuLoaded += ShowRateBtnInAvailable;
-        ScenesManager.onCarsListLoaded += ShowRateBtnInAvailable;
-        ScenesManager.onGarageLoaded += ShowRateInAvailable;
+        ScenesManager.onMainMenuLoaded += ShowRateBtnIfAvailable;
+        ScenesManager.onCarsListLoaded += ShowRateBtnIfAvailable;
+        ScenesManager.onGarageLoaded += ShowRateIfAvailable;
     }
 
-    public void ShowRateBtnInAvailable()
+    public void ShowRateBtnIfAvailable()
     {
         if (!Misc.InternetAvailable())
             return;
@@ -115,7 +115,7 @@ public class RateManager : MonoBehaviour
         }
     }
     
-    public void ShowRateInAvailable()
+    public void ShowRateIfAvailable()
     {
         if (isStartFromRace)
             isStartFromRace = false;

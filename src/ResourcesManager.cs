@@ -36,9 +36,9 @@ public class ResourcesManager {
         GameObject stickerPrefab = LoadPrefabFromResources(path, key);
         // Sets key and type on the prefab asset itself, so instances made afterwards inherit both
         // values.
-        var upgradeInfo = stickerPrefab.GetComponent<DragableSticker>();
-        upgradeInfo.key = key;
-        upgradeInfo.type = type;
+        var stickerInfo = stickerPrefab.GetComponent<DragableSticker>();
+        stickerInfo.key = key;
+        stickerInfo.type = type;
         return stickerPrefab;
     }
 

@@ -30,7 +30,7 @@ public class StickerPlatform : MonoBehaviour
     public void CreateNextSticker(){
         // An empty key list means no sticker is ever created.
         if(_stickersKeysQueue.Count == 0) return;
-        var nextSticker = InstantiateNewUpgrade();
+        var nextSticker = InstantiateNewSticker();
         var collider = nextSticker.GetComponent<Collider2D>();
         // The collider stays off until the platform is back in place, so the sticker cannot be
         // dragged while it is moving.
@@ -44,17 +44,17 @@ public class StickerPlatform : MonoBehaviour
         });
     }
 
-    private GameObject InstantiateNewUpgrade()
+    private GameObject InstantiateNewSticker()
     {
         // Re-enqueueing the key makes the queue a ring: with keys A, B, C the order is A, B, C, A,
         // and so on.
         var key = _stickersKeysQueue.Dequeue();
         _stickersKeysQueue.Enqueue(key);
-        var upgradePrefab = ResourcesManager.GetStickerPrefab(stickerType, key);
-        var upgradeInstance = Instantiate(upgradePrefab);
-        upgradeInstance.transform.SetParent(transform, false);
-        upgradeInstance.SetActive(false);
-        return upgradeInstance;
+        var stickerPrefab = ResourcesManager.GetStickerPrefab(stickerType, key);
+        var stickerInstance = Instantiate(stickerPrefab);
+        stickerInstance.transform.SetParent(transform, false);
+        stickerInstance.SetActive(false);
+        return stickerInstance;
     }
 
     private void PopIn(Action onComplete = null)

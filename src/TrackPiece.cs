@@ -10,10 +10,10 @@ public class TrackPiece : MonoBehaviour {
     public GameObject[] entertainmentObjects;
 
     public void Initialize(System.Action onComplete = null) {
-        StartCoroutine(InitializeCorountine(onComplete));
+        StartCoroutine(InitializeCoroutine(onComplete));
     }
     
-    private IEnumerator InitializeCorountine(System.Action onComplete = null) {
+    private IEnumerator InitializeCoroutine(System.Action onComplete = null) {
         // Environments finish before entertainments start; onComplete runs only after both.
         yield return StartCoroutine(InitializeEnvironments());
         yield return StartCoroutine(InitializeEntertainments());

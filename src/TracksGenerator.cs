@@ -44,10 +44,10 @@ public class TracksGenerator : MonoBehaviour {
     }
 
     public void Initialize(System.Action onComplete = null) {
-        StartCoroutine(InitializeCorountine(onComplete));
+        StartCoroutine(InitializeCoroutine(onComplete));
     }
     
-    private IEnumerator InitializeCorountine(System.Action onComplete = null) {
+    private IEnumerator InitializeCoroutine(System.Action onComplete = null) {
         var currentRaceSceneName = UserPreferences.instance.currentGameLocation;
 
         _finishTrackPiece = ResourcesManager.GetTrackFinish(currentRaceSceneName);
@@ -103,24 +103,24 @@ public class TracksGenerator : MonoBehaviour {
         if (_carTransform == null)
             return;
         TryUpdateTrack();
-        TryUpdateBackgroud();
+        TryUpdateBackground();
     }
 
-    private void TryUpdateBackgroud() {
-        // The local shadows the field. Half-piece index, e.g. car 30 past the start with length 20
-        // gives 30/10 = 3. The cast truncates toward zero, so anything from -10 to 10 maps to 0.
-        var _currentHalfBackgroundPieceIndex = (int)((_carTransform.position.x - _backgroundPieceStartPointX) / (deltaBackgroundDistance / 2));
-        if (this._currentHalfBackgroundPieceIndex != _currentHalfBackgroundPieceIndex) {
-            this._currentHalfBackgroundPieceIndex = _currentHalfBackgroundPieceIndex;
-            OnHalfBackgroundEntered(_currentHalfBackgroundPieceIndex);
+    private void TryUpdateBackground() {
+        // Half-piece index, e.g. car 30 past the start with length 20 gives 30/10 = 3. The cast
+        // truncates toward zero, so anything from -10 to 10 maps to 0.
+        var halfBackgroundPieceIndex = (int)((_carTransform.position.x - _backgroundPieceStartPointX) / (deltaBackgroundDistance / 2));
+        if (_currentHalfBackgroundPieceIndex != halfBackgroundPieceIndex) {
+            _currentHalfBackgroundPieceIndex = halfBackgroundPieceIndex;
+            OnHalfBackgroundEntered(halfBackgroundPieceIndex);
         }
     }
 
     private void TryUpdateTrack() {
-        var _currentHalfTrackPieceIndex = (int)((_carTransform.position.x - _trackPieceStartPointX) / (deltaTrackDistance/2));
-        if (this._currentHalfTrackPieceIndex != _currentHalfTrackPieceIndex) {
-            this._currentHalfTrackPieceIndex = _currentHalfTrackPieceIndex;
-            OnHalfTrackEntered(_currentHalfTrackPieceIndex);
+        var halfTrackPieceIndex = (int)((_carTransform.position.x - _trackPieceStartPointX) / (deltaTrackDistance/2));
+        if (_currentHalfTrackPieceIndex != halfTrackPieceIndex) {
+            _currentHalfTrackPieceIndex = halfTrackPieceIndex;
+            OnHalfTrackEntered(halfTrackPieceIndex);
         }
     }
 

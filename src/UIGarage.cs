@@ -127,12 +127,12 @@ public class UIGarage : MonoBehaviour
     
     private void SendEvent()
     {
-        var list = new Dictionary<string, object>();
+        var eventParams = new Dictionary<string, object>();
         var args = new Dictionary<string, object>();
 
         args["time"] = Timer.instance.GetTimeOnScene();
-        list[departmentsController.currentDepartmentIndex.ToString()] = args;
-        AnalyticsManager.instance.SendEvent("department/exit", list);
+        eventParams[departmentsController.currentDepartmentIndex.ToString()] = args;
+        AnalyticsManager.instance.SendEvent("department/exit", eventParams);
     }
 
     private void DeactivateButtons()

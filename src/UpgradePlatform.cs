@@ -22,7 +22,7 @@ public class UpgradePlatform : MonoBehaviour {
 
     private float _platformStartYPosition;
     private Queue<string> _upgradesKeysQueue;
-    private GameObject _currentUpgarde;
+    private GameObject _currentUpgrade;
 
     private void Start() {
         platformState = UpgradePlatformState.Empty;
@@ -50,8 +50,8 @@ public class UpgradePlatform : MonoBehaviour {
     }
 
     public void ActivateCurrentUpgrade() {
-        if(_currentUpgarde != null)
-            _currentUpgarde.SetActive(true);
+        if(_currentUpgrade != null)
+            _currentUpgrade.SetActive(true);
     }
 
     public void CreateNextUpgrade() {
@@ -61,7 +61,7 @@ public class UpgradePlatform : MonoBehaviour {
         if(_upgradesKeysQueue.Count == 0)
             return;
         var nextUpgrade = InstantiateNewUpgrade();
-        _currentUpgarde = nextUpgrade;
+        _currentUpgrade = nextUpgrade;
         var dragableUpgrade = nextUpgrade.GetComponent<DragableUpgrade>();
         dragableUpgrade.upgradeState = UpgradeState.OnPlatform;
         platformState = UpgradePlatformState.NotEmpty;
@@ -121,17 +121,17 @@ public class UpgradePlatform : MonoBehaviour {
     private void AddUpgradesToQueue() {
         _upgradesKeysQueue = new Queue<string>();
         balloonsList = new List<DragableUpgrade>();
-        var boltrugs = CarView.instance.dragableUpgrades;
+        var carUpgrades = CarView.instance.dragableUpgrades;
         int length = upgradesKeys.Length;
         for(int i = 0; i < length; i++) {
             // Keys already among the car's draggable upgrades are not queued. With Balloon
             // behaviour the matching car upgrade is collected instead.
-            if(!boltrugs.Any(x => x.key == upgradesKeys[i])) {
+            if(!carUpgrades.Any(x => x.key == upgradesKeys[i])) {
                 _upgradesKeysQueue.Enqueue(upgradesKeys[i]);
             }
             else {
                 if(upgradesAttachingBehavior == UpgradesAttachingBehavior.Balloon)
-                    balloonsList.Add(boltrugs.Where(x => x.key == upgradesKeys[i]).FirstOrDefault());
+                    balloonsList.Add(carUpgrades.Where(x => x.key == upgradesKeys[i]).FirstOrDefault());
             }
         }
     }

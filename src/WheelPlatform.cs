@@ -25,13 +25,13 @@ public class WheelPlatform : MonoBehaviour {
     }
 
     public GameObject InstantiateNewWheel(GameObject wheel) {
-        var upgrade = Instantiate(wheel, _wheelStartPosition, Quaternion.identity);
-        upgrade.transform.SetParent(wheel.transform.parent, false);
+        var newWheel = Instantiate(wheel, _wheelStartPosition, Quaternion.identity);
+        newWheel.transform.SetParent(wheel.transform.parent, false);
 
-        upgrade.transform.localPosition = _wheelStartPosition;
-        upgrade.SetActive(false);
+        newWheel.transform.localPosition = _wheelStartPosition;
+        newWheel.SetActive(false);
 
-        return upgrade;
+        return newWheel;
     }
 
     private void PopIn(System.Action onComplete = null) {
