@@ -33,7 +33,7 @@ public class BridgeSounds : MonoBehaviour {
 	{
 		if(c.tag != "Car") return;
 		audioSourceBirds.Play();
-		if (!car) car = c.transform.transform.GetComponent<Rigidbody2D> ();
+		if (!car) car = c.transform.GetComponent<Rigidbody2D> ();
 	}
 
 	void OnTriggerStay2D(Collider2D c)

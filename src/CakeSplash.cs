@@ -13,7 +13,7 @@ public class CakeSplash : MonoBehaviour {
   void OnTriggerEnter2D(Collider2D c)
   {
     if(c.tag != "Car") return;
-    Rigidbody2D r = c.transform.transform.GetComponent<Rigidbody2D> ();
+    Rigidbody2D r = c.transform.GetComponent<Rigidbody2D> ();
     if (r.velocity.x < 0) {
       splashLeft.Play();
     } else {

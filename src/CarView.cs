@@ -135,13 +135,12 @@ public class CarView : MonoBehaviour
     /// </summary>
     public void AddUpgrade(DragableUpgrade upgrade)
     {
-        UpgradeModel u;
-        u = new UpgradeModel();
-        u.key = upgrade.key;
-        u.type = upgrade.type;
+        UpgradeModel upgradeModel = new UpgradeModel();
+        upgradeModel.key = upgrade.key;
+        upgradeModel.type = upgrade.type;
         Vector3 upgradePosition = upgrade.transform.localPosition;
-        u.position = ConvertVector3ToCustomVector3(new Vector3(upgradePosition.x, upgradePosition.y, 0f));
-        upgrades.Add(u);
+        upgradeModel.position = ConvertVector3ToCustomVector3(new Vector3(upgradePosition.x, upgradePosition.y, 0f));
+        upgrades.Add(upgradeModel);
 
         dragableUpgrades.Add(upgrade.GetComponent<DragableUpgrade>());
     }

@@ -15,7 +15,7 @@ public class DragableObjects : MonoBehaviour
         get {
             // Reads touch 0, so this throws when there is no touch, for example on a mouse-only
             // device.
-            var positionVector = (Vector3)Input.GetTouch(0).position;
+            var positionVector = Input.GetTouch(0).position;
 
             var ray = Camera.main.ScreenPointToRay(positionVector);
 

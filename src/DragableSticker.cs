@@ -165,8 +165,8 @@ public class DragableSticker : MonoBehaviour, IBeginDragHandler, IDragHandler, I
 
     private void FollowTouch()
     {
-        var touchPosition = (Vector2)Input.GetTouch(0).position;
-        var worldPosition = Camera.main.ScreenToWorldPoint((Vector3)touchPosition);
+        var touchPosition = Input.GetTouch(0).position;
+        var worldPosition = Camera.main.ScreenToWorldPoint(touchPosition);
         worldPosition.y += yOffset;
 
         gameObject.transform.DOMove(new Vector2(worldPosition.x, worldPosition.y), 0.3f);

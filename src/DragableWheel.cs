@@ -180,8 +180,8 @@ public class DragableWheel : MonoBehaviour, IBeginDragHandler, IDragHandler, IEn
 
     private void FollowTouch()
     {
-        var touchPosition = (Vector2)Input.GetTouch(0).position;
-        var worldPosition = Camera.main.ScreenToWorldPoint((Vector3)touchPosition);
+        var touchPosition = Input.GetTouch(0).position;
+        var worldPosition = Camera.main.ScreenToWorldPoint(touchPosition);
         worldPosition.y += yOffset;
 
         gameObject.transform.DOMove(new Vector2(worldPosition.x, worldPosition.y), 0.3f);

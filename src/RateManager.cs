@@ -162,8 +162,7 @@ public class RateManager : MonoBehaviour
         _isRateShownInSession = true;
         BookStore.UserPreferences.instance.rateShowCount++;
         var args = new Dictionary<string, object>();
-        var times = BookStore.UserPreferences.instance.rateShowCount;
-        args["times"] = times;
+        args["times"] = BookStore.UserPreferences.instance.rateShowCount;
         AnalyticsManager.instance.SendEvent("rate_show", args);
     }
     

@@ -264,13 +264,10 @@ public class TracksGenerator : MonoBehaviour {
         if (input.Length <= 1)
             throw new ArgumentException("Input array must have at least two elements, otherwise the output would be the same.", "input");
         T[] output;
-        IEnumerable<T> query;
         do {
-            output = input;
-            var orderedQuery = input.OrderBy(x => rnd.Next()).ToArray();
-            query = orderedQuery;
-        } while (output.SequenceEqual(query));
-        return query.ToArray();
+            output = input.OrderBy(x => rnd.Next()).ToArray();
+        } while (input.SequenceEqual(output));
+        return output;
     }
 } 
 
