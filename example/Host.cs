@@ -1,4 +1,4 @@
-// Part of the host that plays the Unity player's part: start-up and the commands (DESIGN section 6).
+// Part of the host that plays the Unity player's part: start-up and the commands.
 using System;
 using System.Collections;
 using System.Collections.Generic;
